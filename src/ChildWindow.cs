@@ -71,7 +71,7 @@ namespace Autodesk.UI.Windows
             Win32Api.SetWindowLong(
                 hwnd,
                 Win32Api.GWL_STYLE,
-                (style & ~Win32Api.WS_MINIMIZEBOX & ~Win32Api.WS_MAXIMIZEBOX) | Win32Api.WS_POPUP | Win32Api.WS_CAPTION);
+                style & ~Win32Api.WS_MINIMIZEBOX & ~Win32Api.WS_MAXIMIZEBOX);
             // With the dialog modal frame and both the small and big icons cleared, the title bar
             // shows no icon.
             Win32Api.SendMessage(hwnd, Win32Api.WM_SETICON, (IntPtr)Win32Api.ICON_SMALL, (IntPtr)0);

@@ -6,7 +6,7 @@ namespace Autodesk.UI.Windows.Settings
 {
     /// <summary>
     /// Settings container for position and size of specified Window.
-    /// <para>The settings are restored when the container is created and saved when the Window is closed.</para>
+    /// <para>The settings are restored when the container is created and saved when the Window is closing.</para>
     /// </summary>
     public class WindowSettings : ApplicationSettingsBase
     {
@@ -18,9 +18,10 @@ namespace Autodesk.UI.Windows.Settings
             : base(window.ToString())
         {
             Window = window;
-            // Every close saves. The handler also keeps this object alive for as long as the
-            // window lives.
-            Window.Closed += OnWindowClosed;
+            // Every close saves, from Closing, while RestoreBounds still holds the normal bounds;
+            // after Closed it is empty. The handler also keeps this object alive for as long as
+            // the window lives.
+            Window.Closing += OnWindowClosed;
             // This loads the stored values and applies them to the window at once.
             Reload();
         }

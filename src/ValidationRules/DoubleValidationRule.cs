@@ -140,7 +140,7 @@ namespace Autodesk.UI.Windows.ValidationRules
             }
             else
             {
-                resultMessage = validationResult.ErrorContent.ToString();
+                resultMessage = validationResult.ErrorContent?.ToString();
             }
 
             return validationResult.IsValid;
@@ -164,9 +164,10 @@ namespace Autodesk.UI.Windows.ValidationRules
                 try
                 {
                     // Any IConvertible is accepted, an int for example, not only strings. A null
-                    // culture falls back to invariant number formatting.
+                    // culture falls back to invariant number formatting. NaN is not a number, and
+                    // gets the format message.
                     result   = Convert.ToDouble(value, cultureInfo != null ? cultureInfo.NumberFormat : CultureInfo.InvariantCulture.NumberFormat);
-                    _isValid = true;
+                    _isValid = !double.IsNaN(result);
                 }
                 catch ( System.SystemException )
                 {

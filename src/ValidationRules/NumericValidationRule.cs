@@ -114,17 +114,15 @@ namespace Autodesk.UI.Windows.ValidationRules
                 return null;
             }
 
-            // Arguments depend on how many distinct items appear, not on which ones. Three items
-            // get minimum, maximum and value; two get minimum and maximum; one gets the value as
-            // {0}. Example: "{0} is not a number" with "abc" gives "abc is not a number".
+            // {0}, {1} and {2} get minimum, maximum and value, except that a lone {0} stands for
+            // the value. Example: "{0} is not a number" with "abc" gives "abc is not a number".
             switch ( NumberOfUniqueFormatItems(msg) )
             {
                 case 3:
-                    return string.Format(formatProvider, msg, minimum, maximum, value);
                 case 2:
-                    return string.Format(formatProvider, msg, minimum, maximum);
+                    return string.Format(formatProvider, msg, minimum, maximum, value);
                 case 1:
-                    return string.Format(formatProvider, msg, value);
+                    return string.Format(formatProvider, msg, value, maximum, value);
             }
 
             // With no items the message is returned untouched, so doubled braces stay doubled.

@@ -45,7 +45,7 @@ namespace Autodesk.UI.Windows.ValidationRules
             }
             else
             {
-                resultMessage = validationResult.ErrorContent.ToString();
+                resultMessage = validationResult.ErrorContent?.ToString();
             }
 
             return validationResult.IsValid;
