@@ -21,7 +21,7 @@ namespace Autodesk.UI.Windows.Settings
             // Every close saves, from Closing, while RestoreBounds still holds the normal bounds;
             // after Closed it is empty. The handler also keeps this object alive for as long as
             // the window lives.
-            Window.Closing += OnWindowClosed;
+            Window.Closing += OnWindowClosing;
             // This loads the stored values and applies them to the window at once.
             Reload();
         }
@@ -97,7 +97,7 @@ namespace Autodesk.UI.Windows.Settings
             }
         }
 
-        private void OnWindowClosed(object sender, EventArgs e)
+        private void OnWindowClosing(object sender, EventArgs e)
         {
             Save();
         }
