@@ -74,8 +74,8 @@ namespace Autodesk.UI.Windows
                 style & ~Win32Api.WS_MINIMIZEBOX & ~Win32Api.WS_MAXIMIZEBOX);
             // With the dialog modal frame and both the small and big icons cleared, the title bar
             // shows no icon.
-            Win32Api.SendMessage(hwnd, Win32Api.WM_SETICON, (IntPtr)Win32Api.ICON_SMALL, (IntPtr)0);
-            Win32Api.SendMessage(hwnd, Win32Api.WM_SETICON, (IntPtr)Win32Api.ICON_BIG, (IntPtr)0);
+            Win32Api.SendMessage(hwnd, Win32Api.WM_SETICON, (IntPtr)Win32Api.ICON_SMALL, IntPtr.Zero);
+            Win32Api.SendMessage(hwnd, Win32Api.WM_SETICON, (IntPtr)Win32Api.ICON_BIG, IntPtr.Zero);
 
             // Style bits set through SetWindowLong reach the frame only after SWP_FRAMECHANGED.
             // The NOMOVE, NOSIZE and NOZORDER flags make the zero position and size arguments
