@@ -140,6 +140,6 @@ namespace Autodesk.UI.Windows.ValidationRules
             return ValidationResult.ValidResult;
         }
 
-        protected abstract TType Parse(object valueToParse, global::System.IFormatProvider formatProvider);
+        protected abstract TType Parse(object valueToParse, System.IFormatProvider formatProvider);
     }
 }

@@ -61,12 +61,12 @@ namespace Autodesk.UI.Windows.ValidationRules
             return TryValidate(value, minimum, maximum, formatMessage, formatMessage, out resultMessage, out result);
         }
 
-        protected override int Parse(object valueToParse, global::System.IFormatProvider formatProvider)
+        protected override int Parse(object valueToParse, System.IFormatProvider formatProvider)
         {
             // Only strings parse: any other object fails the cast and is reported as invalid
             // format. Group separators are allowed, but decimals and exponents are not. In en-US,
             // "1,234" gives 1234, while "12.0" fails.
-            return int.Parse((string) valueToParse, System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowThousands, formatProvider);
+            return int.Parse((string) valueToParse, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowThousands, formatProvider);
         }
     }
 }

@@ -59,11 +59,11 @@ namespace Autodesk.UI.Windows.ValidationRules
             return TryValidate(value, minimum, maximum, formatMessage, formatMessage, out resultMessage, out result);
         }
 
-        protected override uint Parse(object valueToParse, global::System.IFormatProvider formatProvider)
+        protected override uint Parse(object valueToParse, IFormatProvider formatProvider)
         {
             // AllowLeadingSign lets "+5" and "-0" parse. Any other negative input overflows and is
             // reported as invalid format, not out of range.
-            return uint.Parse((string) valueToParse, System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowThousands, formatProvider);
+            return uint.Parse((string) valueToParse, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowThousands, formatProvider);
         }
     }
 }
